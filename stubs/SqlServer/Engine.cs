@@ -197,10 +197,40 @@ sealed class Engine : IDisposable
         return list;
     }
 
+    /// <summary>
+    /// Names each top-level select item of the form t.col as col, so that ORDER BY col finds it, as in SQL
+    /// Server (SQLite would call col ambiguous when more than one joined table has it).
+    /// </summary>
+    static List<Tok> AliasQualified(List<Tok> toks)
+    {
+        var res = new List<Tok>();
+        var item = new List<Tok>();
+        int depth = 0;
+        bool inList = false;
+        void EndItem()
+        {
+            var sig = Sig(item);
+            if (sig.Count == 3 && sig[0].Type == T.Word && sig[1].IsP(".") && sig[2].Type == T.Word)
+                res.AddRange(new[] { new Tok(T.Space, " "), new Tok(T.Word, "AS"), new Tok(T.Space, " "), sig[2], new Tok(T.Space, " ") });
+            item.Clear();
+        }
+        foreach (var t in toks)
+        {
+            if (t.IsP("(")) depth++;
+            if (t.IsP(")")) depth--;
+            if (depth == 0 && inList && (t.IsP(",") || t.Is("from"))) { EndItem(); if (t.Is("from")) inList = false; }
+            else if (inList && t.Type != T.Space) item.Add(t);
+            if (depth == 0 && t.Is("select")) { inList = true; item.Clear(); }
+            res.Add(t);
+        }
+        return res;
+    }
+
     /// <summary>T-SQL statement to SQLite text; names the @variables it uses.</summary>
     static string ToSqlite(List<Tok> toks, List<string> vars, out bool sysDatabases)
     {
         sysDatabases = false;
+        toks = AliasQualified(toks);
         var sb = new StringBuilder();
         var sig = Sig(toks);
         Tok Next(int i, int k)
