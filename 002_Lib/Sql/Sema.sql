@@ -148,14 +148,18 @@ BEGIN
     WHERE u.Aktif = 1 AND ((@Tip = 1 AND u.Barkod = @Barkod) OR (@Tip <> 1 AND u.Ad = @Ad))
 END
 GO
+-- Each product with its stock (the rule at the top).
+CREATE VIEW vwUrunStok AS
+SELECT u.*, isnull((SELECT sum(CASE WHEN f.Tip IN (1, 7) THEN -fd.Miktar WHEN f.Tip = 8 THEN 0 ELSE fd.Miktar END)
+        FROM frFisDetay fd INNER JOIN frFis f ON f.Id = fd.FisId
+        WHERE fd.UrunId = u.Id AND fd.Aktif = 1 AND f.Aktif = 1), 0) AS Stok
+FROM frUrun u
+GO
 CREATE PROCEDURE sp_ListStok @UrunId int
 AS
 BEGIN
     SET NOCOUNT ON
-    SELECT u.*, isnull((SELECT sum(CASE WHEN f.Tip IN (1, 7) THEN -fd.Miktar WHEN f.Tip = 8 THEN 0 ELSE fd.Miktar END)
-        FROM frFisDetay fd INNER JOIN frFis f ON f.Id = fd.FisId
-        WHERE fd.UrunId = u.Id AND fd.Aktif = 1 AND f.Aktif = 1), 0) AS Stok
-    FROM frUrun u WHERE u.Id = @UrunId
+    SELECT * FROM vwUrunStok WHERE Id = @UrunId
 END
 GO
 CREATE PROCEDURE sp_ListUrun @Aktif int, @KategoriId int
@@ -173,15 +177,10 @@ CREATE PROCEDURE sp_UrunStok @SadeceStoklular bit
 AS
 BEGIN
     SET NOCOUNT ON
-    SELECT T.*, T.Stok * T.AlisFiyat AS AlisToplam, T.Stok * T.SatisFiyat AS SatisToplam
-    FROM (SELECT u.*, isnull(k.Ad, '') AS Kategori,
-            isnull((SELECT sum(CASE WHEN f.Tip IN (1, 7) THEN -fd.Miktar WHEN f.Tip = 8 THEN 0 ELSE fd.Miktar END)
-                FROM frFisDetay fd INNER JOIN frFis f ON f.Id = fd.FisId
-                WHERE fd.UrunId = u.Id AND fd.Aktif = 1 AND f.Aktif = 1), 0) AS Stok
-          FROM frUrun u LEFT JOIN frKategori k ON k.Id = u.KategoriId
-          WHERE u.Aktif = 1) T
-    WHERE @SadeceStoklular = 0 OR T.Stok > 0
-    ORDER BY T.Ad
+    SELECT s.*, isnull(k.Ad, '') AS Kategori, s.Stok * s.AlisFiyat AS AlisToplam, s.Stok * s.SatisFiyat AS SatisToplam
+    FROM vwUrunStok s LEFT JOIN frKategori k ON k.Id = s.KategoriId
+    WHERE s.Aktif = 1 AND (@SadeceStoklular = 0 OR s.Stok > 0)
+    ORDER BY s.Ad
 END
 GO
 CREATE PROCEDURE sp_ListMinial
@@ -189,13 +188,9 @@ AS
 BEGIN
     -- Products whose stock fell below their Minimal; Siparis is what brings them back to it.
     SET NOCOUNT ON
-    SELECT T.*, T.Minimal - T.Stok AS Siparis
-    FROM (SELECT u.*, isnull((SELECT sum(CASE WHEN f.Tip IN (1, 7) THEN -fd.Miktar WHEN f.Tip = 8 THEN 0 ELSE fd.Miktar END)
-                FROM frFisDetay fd INNER JOIN frFis f ON f.Id = fd.FisId
-                WHERE fd.UrunId = u.Id AND fd.Aktif = 1 AND f.Aktif = 1), 0) AS Stok
-          FROM frUrun u WHERE u.Aktif = 1 AND u.Minimal > 0) T
-    WHERE T.Stok < T.Minimal
-    ORDER BY T.Ad
+    SELECT s.*, s.Minimal - s.Stok AS Siparis
+    FROM vwUrunStok s WHERE s.Aktif = 1 AND s.Minimal > 0 AND s.Stok < s.Minimal
+    ORDER BY s.Ad
 END
 GO
 CREATE PROCEDURE sp_ListUrunButon @KategoriId int

@@ -184,7 +184,7 @@ sealed class Engine : IDisposable
             {
                 string w = t.Bare.ToLowerInvariant();
                 bool part = (w == "select" && ((first == "insert" && !values && !fromSelect) || prev is "union" or "all" or "except" or "intersect"))
-                            || (w == "set" && first == "update");
+                            || (w == "set" && first == "update") || (w == "select" && first == "create");
                 if (w == "select" && first == "insert") fromSelect = true;
                 if (first != null && StartWords.Contains(w) && !part) Flush();
                 first ??= w;
