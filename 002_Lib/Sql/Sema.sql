@@ -241,28 +241,28 @@ BEGIN
     SELECT @Id AS Id
 END
 GO
+-- Each receipt with its total and the names of its customer and user.
+CREATE VIEW vwFis AS
+SELECT f.*,
+    (SELECT sum(Miktar * Fiyat) FROM frFisDetay WHERE FisId = f.Id) AS Tutar,
+    (SELECT Ad FROM frCari WHERE Id = f.CariId) AS Cari,
+    (SELECT Ad FROM frKullanici WHERE Id = f.KullaniciId) AS Kullanici
+FROM frFis f
+GO
 CREATE PROCEDURE sp_ListFis @Tarihli bit, @BasTarih datetime, @BitTarih datetime
 AS
 BEGIN
     SET NOCOUNT ON
-    SELECT f.*,
-        (SELECT sum(Miktar * Fiyat) FROM frFisDetay WHERE FisId = f.Id) AS Tutar,
-        (SELECT Ad FROM frCari WHERE Id = f.CariId) AS Cari,
-        (SELECT Ad FROM frKullanici WHERE Id = f.KullaniciId) AS Kullanici
-    FROM frFis f
-    WHERE f.Tip = 1 AND f.Aktif = 1 AND (@Tarihli = 0 OR (f.Tarih >= @BasTarih AND f.Tarih <= @BitTarih))
-    ORDER BY f.Tarih DESC
+    SELECT * FROM vwFis
+    WHERE Tip = 1 AND Aktif = 1 AND (@Tarihli = 0 OR (Tarih >= @BasTarih AND Tarih <= @BitTarih))
+    ORDER BY Tarih DESC
 END
 GO
 CREATE PROCEDURE sp_ListUretim
 AS
 BEGIN
     SET NOCOUNT ON
-    SELECT f.*,
-        (SELECT sum(Miktar * Fiyat) FROM frFisDetay WHERE FisId = f.Id) AS Tutar,
-        (SELECT Ad FROM frKullanici WHERE Id = f.KullaniciId) AS Kullanici
-    FROM frFis f WHERE f.Tip = 2 AND f.Aktif = 1
-    ORDER BY f.Tarih DESC
+    SELECT * FROM vwFis WHERE Tip = 2 AND Aktif = 1 ORDER BY Tarih DESC
 END
 GO
 CREATE PROCEDURE sp_ListFatura
@@ -270,12 +270,7 @@ AS
 BEGIN
     -- Invoices are the active receipts that carry an invoice number.
     SET NOCOUNT ON
-    SELECT f.*,
-        (SELECT sum(Miktar * Fiyat) FROM frFisDetay WHERE FisId = f.Id) AS Tutar,
-        (SELECT Ad FROM frCari WHERE Id = f.CariId) AS Cari,
-        (SELECT Ad FROM frKullanici WHERE Id = f.KullaniciId) AS Kullanici
-    FROM frFis f WHERE f.Aktif = 1 AND isnull(f.FaturaNo, '') <> ''
-    ORDER BY f.Tarih DESC
+    SELECT * FROM vwFis WHERE Aktif = 1 AND isnull(FaturaNo, '') <> '' ORDER BY Tarih DESC
 END
 GO
 CREATE PROCEDURE sp_ListFisDetay @FisId int
