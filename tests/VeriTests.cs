@@ -188,6 +188,13 @@ namespace Tests
                 Ekle.Odeme(con, new frOdeme { FisId = fis, Tutar = 2.5m, OdemeTipiId = 3 });
                 Assert.Empty(Liste.BonusCari(con, 5, ""));
                 Assert.Equal(0m, Liste.BonusCari(con, 5, "Tumu").Single().Bonus);
+                // A cancelled receipt's bonus payment no longer counts, in either call.
+                int iptal = Fis(con, 1, bonusCari: bonus);
+                Satir(con, iptal, 1, 1, 20);
+                Ekle.Odeme(con, new frOdeme { FisId = iptal, Tutar = 1, OdemeTipiId = 3 });
+                Sil.FisPasif(con, iptal);
+                Assert.Equal(0m, Liste.BonusCari(con, 5, "Tumu").Single().Bonus);
+                Assert.Equal(0m, Bilgi.BonusCari(con, bonus, 5));
 
                 int borc = Fis(con, 1, cari: ali);
                 Satir(con, borc, 1, 3, 10);
@@ -251,6 +258,7 @@ namespace Tests
                 Assert.All(Liste.OdemeFis(con, fis), o => Assert.False(o.Aktif));
 
                 Assert.Equal(bekle, Sil.Fis(con, bekle));
+                Assert.Equal(0, Sil.Fis(con, 999));
                 Assert.Null(Bilgi.Fis(con, bekle));
                 Assert.Empty(Liste.FisDetay(con, bekle));
             }

@@ -127,15 +127,15 @@ AS
 BEGIN
     SET NOCOUNT ON
     UPDATE frUrun SET AlisFiyat = @AlisFiyat, KdvOrani = @KdvOran WHERE Id = @Id
-    SELECT @Id AS Id
+    SELECT Id FROM frUrun WHERE Id = @Id
 END
 GO
 CREATE PROCEDURE sp_SilUrun @UrunId int
 AS
 BEGIN
     SET NOCOUNT ON
+    SELECT Id FROM frUrun WHERE Id = @UrunId
     DELETE FROM frUrun WHERE Id = @UrunId
-    SELECT @UrunId AS Id
 END
 GO
 CREATE PROCEDURE sp_UrunBul @Tip int, @Barkod nvarchar(50), @Ad nvarchar(200)
@@ -235,10 +235,10 @@ AS
 BEGIN
     -- Deletes the receipt with its lines and payments (Sil.FisPasif only marks them inactive).
     SET NOCOUNT ON
+    SELECT Id FROM frFis WHERE Id = @Id
     DELETE FROM frOdeme WHERE FisId = @Id
     DELETE FROM frFisDetay WHERE FisId = @Id
     DELETE FROM frFis WHERE Id = @Id
-    SELECT @Id AS Id
 END
 GO
 -- Each receipt with its total and the names of its customer and user.

@@ -194,7 +194,7 @@ namespace Lib
                 string OdemeCommand = string.Format(@"select fo.*,
                         f.BonusCariId
                         from frOdeme fo
-                        inner join frFis f on f.Id=fo.FisId Where OdemeTipiId=3 and BonusCariId={0}", Id);
+                        inner join frFis f on f.Id=fo.FisId Where f.Aktif=1 and OdemeTipiId=3 and BonusCariId={0}", Id);
                 var OdemeListe = con.Query<frFisDetay>(OdemeCommand).ToList();
                 decimal OdemeToplam = 0;
                 if (OdemeListe != null)

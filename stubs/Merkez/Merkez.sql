@@ -55,7 +55,7 @@ AS
 BEGIN
     SET NOCOUNT ON
     UPDATE frGorev SET Yapildi = @Yapildi, YapilmaTarihi = getdate() WHERE Id = @GorevId AND FirmaId = @FirmaId
-    SELECT @GorevId AS Id
+    SELECT Id FROM frGorev WHERE Id = @GorevId AND FirmaId = @FirmaId
 END
 GO
 CREATE TABLE shopdb_owner.frFirma (
