@@ -160,6 +160,18 @@ namespace Tests
         }
 
         [Fact]
+        public void Cari_ve_urun_adlari_harf_buyuklugune_bakmadan_bulunur()
+        {
+            using (var con = Sunucu.YeniVeritabani())
+            {
+                int cari = Ekle.Cari(con, 0, "Tural Məmmədov", "050", 1, "");
+                int urun = Urun(con, "Şampun", 0, "1", 5);
+                Assert.Equal(cari, Liste.CariAra(con, "tural məmmədov").Single().Id);
+                Assert.Equal(urun, Liste.UrunAra(con, "şampun").Single().Id);
+            }
+        }
+
+        [Fact]
         public void Cariler_ve_bonus()
         {
             using (var con = Sunucu.YeniVeritabani())

@@ -74,6 +74,11 @@ sealed class Engine : IDisposable
         con?.Dispose();
         con = new SqliteConnection(new SqliteConnectionStringBuilder { DataSource = file, DefaultTimeout = 30 }.ToString());
         con.Open();
+        // Text compares without regard to case, for every letter, as under the collation announced (..._CI_AS).
+        con.CreateCollation("CI", (a, b) => string.Compare(a, b, Inv, CompareOptions.IgnoreCase));
+        con.CreateFunction("like", (string pattern, string value) => pattern == null || value == null ? (bool?)null
+            : Regex.IsMatch(value, "^" + Regex.Escape(pattern).Replace("%", ".*").Replace("_", ".") + "$",
+                RegexOptions.IgnoreCase | RegexOptions.CultureInvariant | RegexOptions.Singleline));
         Database = file == ":memory:" ? "master" : Path.GetFileNameWithoutExtension(file);
     }
 
@@ -266,6 +271,7 @@ sealed class Engine : IDisposable
                 "INTEGER PRIMARY KEY AUTOINCREMENT", RegexOptions.IgnoreCase);
             sql = Regex.Replace(sql, @"\[?\b(decimal|numeric|float|real|money)\b\]?(\s*\(\s*\d+\s*(,\s*\d+\s*)?\))?", "REAL", RegexOptions.IgnoreCase);
             sql = Regex.Replace(sql, @"\(\s*max\s*\)", "", RegexOptions.IgnoreCase);
+            sql = Regex.Replace(sql, @"\b(n?(var)?char|n?text)\b\]?(\s*\(\s*\d+\s*\))?", "$0 COLLATE CI", RegexOptions.IgnoreCase);
         }
         return sql;
     }

@@ -39,7 +39,6 @@ sealed class Session
                     case 0x01: Batch(data, status); break;
                     case 0x03: Rpc(data, status); break;
                     case 0x06: Send(new Writer().Done(0xFD, DoneAttn, 0, 0)); break;
-                    case 0x0E: Send(new Writer().Done(0xFD, 0, 0, 0)); break;
                     default: return;
                 }
             }
@@ -284,36 +283,19 @@ sealed class Session
                     decimal v = (decimal)m / (decimal)Math.Pow(10, scale);
                     return positive ? v : -v;
                 }
-                case 0x6D: // FLTN
-                {
-                    B();
-                    int n = B();
-                    return n == 0 ? null : n == 4 ? BitConverter.ToSingle(Take(4)) : BitConverter.ToDouble(Take(8));
-                }
-                case 0x6E: // MONEYN
-                {
-                    B();
-                    int n = B();
-                    if (n == 0) return null;
-                    if (n == 4) return I32() / 10000m;
-                    long hi = I32(), lo = (uint)I32();
-                    return ((hi << 32) | lo) / 10000m;
-                }
                 case 0x6F: // DATETIMN
                 {
                     B();
                     int n = B();
                     if (n == 0) return null;
-                    if (n == 4) return Base.AddDays(U16()).AddMinutes(U16());
                     int days = I32();
                     uint ticks = (uint)I32();
                     return Base.AddDays(days).AddMilliseconds(Math.Round(ticks * 10 / 3.0));
                 }
-                case 0xE7: case 0xEF: case 0xA7: case 0xAF: // NVARCHAR, NCHAR, VARCHAR, CHAR
+                case 0xE7: case 0xEF: // NVARCHAR, NCHAR
                 {
                     ushort max = U16();
                     Take(5);
-                    bool unicode = type == 0xE7 || type == 0xEF;
                     byte[] bytes;
                     if (max == 0xFFFF)
                     {
@@ -328,7 +310,7 @@ sealed class Session
                         if (n == 0xFFFF) return null;
                         bytes = Take(n);
                     }
-                    return unicode ? Encoding.Unicode.GetString(bytes) : Encoding.Latin1.GetString(bytes);
+                    return Encoding.Unicode.GetString(bytes);
                 }
                 default:
                     throw new SqlError(8016, $"The incoming RPC has a parameter of type 0x{type:X2}, which this stand-in does not take.");
