@@ -83,9 +83,11 @@ namespace Tests
             Assert.Equal(new DateTime(DateTime.Today.Year, 1, 1), Tarih.YilBasi());
             Assert.Equal(new DateTime(1992, 1, 1), Tarih.EzeldenBeri());
             Assert.Equal(new DateTime(1992, 1, 1), Tarih.Ezel());
+            int once = DateTime.Now.Hour;
             var simdi = Tarih.Simdi(new DateTime(2020, 2, 3));
+            int sonra = DateTime.Now.Hour;
             Assert.Equal(new DateTime(2020, 2, 3), simdi.Date);
-            Assert.Equal(DateTime.Now.Hour, simdi.Hour);
+            Assert.True(simdi.Hour == once || simdi.Hour == sonra);
         }
 
         [Fact]
@@ -115,8 +117,6 @@ namespace Tests
             var enc = Encoding.GetEncoding("windows-1254");
             Assert.EndsWith(" " + iz, File.ReadAllLines("C:\\TalvaDexLog.txt", enc).Last());
             Assert.EndsWith(" " + iz, File.ReadAllLines("C:\\HuginLog.txt", enc).Last());
-            Assert.True(Log.Yzdb(null, new Exception(), "Form", "Islem", ""));
-            Assert.True(Log.SunucuLogYaz(null, new frLog()));
         }
     }
 

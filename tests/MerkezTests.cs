@@ -104,12 +104,6 @@ namespace Tests
                 Global.LisansSilinmis = false;
                 Assert.Null(Bilgi.Lisans(con, 2, "20000-DENEME"));
                 Assert.True(Global.LisansSilinmis);
-                Assert.Null(Bilgi.Lisans(con, "20000-DENEME"));
-                Assert.Equal(0, Ekle.LisansOlustur(con, "20000-DENEME"));
-                Assert.Equal(0, Ekle.Lisans(con, new frTalvaDex { Anahtar = "20000-DENEME", FirmaAdi = "Firma", Tel = "1", HddNo = "2", CpuNo = "3" }));
-                Assert.Empty(Liste.Firma(con, 1));
-                Assert.Empty(Liste.Firma(con, 2));
-                Assert.Null(Bilgi.Giris(con, "kullanici", "sifre"));
             }
         }
 

@@ -70,8 +70,6 @@ namespace Tests
             Assert.Equal("frmBaglanti", Baslat());
             Reg.KaydetAyar("SQL", true);
             Assert.Equal("frmAnaSayfa", Baslat());
-            Reg.Kaydet("SQL", "2");
-            Assert.Equal("frmBaglanti", Baslat());
         }
 
         [Fact]

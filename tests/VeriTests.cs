@@ -233,7 +233,7 @@ namespace Tests
                 Assert.True(fis > 0);
                 Assert.True(Satir(con, fis, u, 3, 2.5m) > 0);
                 Assert.True(Satir(con, fis, u, 4, 2.5m) > 0);
-                Assert.True(Ekle.Odeme(con, new frOdeme { FisId = fis, Tutar = 17.5m, CariId = c, OdemeTipiId = 1 }) > 0);
+                Assert.True(Ekle.Odeme(con, new frOdeme { FisId = fis, Tutar = 17.5m, CariId = c, OdemeTipiId = 2 }) > 0);
 
                 Assert.Equal("Əli", Bilgi.Fis(con, fis).Cari);
                 Assert.Equal(20m, Bilgi.Fis(con, fis).AlinanPara);
