@@ -55,6 +55,7 @@ namespace Tests
             Assert.Equal("1234567890128", Genel.BarkodOlustur("123456789012"));
             Assert.Equal("1234567890128", Genel.BarkodOlustur("1234567890120"));
             Assert.Equal("2000000000107", Genel.BarkodOlustur("200000000010"));
+            Assert.Equal("0123456789012", Genel.BarkodOlustur("012345678901"));
             Assert.Equal("", Genel.BarkodOlustur("12345"));
             Assert.Equal("", Genel.BarkodOlustur("abc"));
         }
@@ -151,8 +152,8 @@ namespace Tests
         public void Dinle_yalniz_COM_portlarini_acar()
         {
             Ayar.TeraziPort = "COM1";
-            Assert.True(Tem.Dinle());
-            Assert.True(Tem.devam);
+            Assert.False(Tem.Dinle());
+            Assert.False(Tem.devam);
             Ayar.TeraziPort = "/dev/ttyUSB0";
             Assert.False(Tem.Dinle());
             Ayar.TeraziPort = "COM1";

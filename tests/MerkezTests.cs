@@ -63,11 +63,11 @@ namespace Tests
                 Assert.Equal(1, Liste.SunucuOdeme(con, Firma, bugun).Single().Tip);
                 Assert.Equal(12.5m, Liste.SunucuCari(con, Firma).Single().Bakiye);
 
-                Sil.SunucuFis(con, Firma, bugun);
-                Sil.SunucuFisDetay(con, Firma, bugun);
-                Sil.SunucuOdeme(con, Firma, bugun);
-                Sil.SunucuUrunSatis(con, Firma, bugun);
-                Sil.SunucuCari(con, Firma);
+                Assert.Equal(1, Sil.SunucuFis(con, Firma, bugun));
+                Assert.Equal(2, Sil.SunucuFisDetay(con, Firma, bugun));
+                Assert.Equal(1, Sil.SunucuOdeme(con, Firma, bugun));
+                Assert.Equal(1, Sil.SunucuUrunSatis(con, Firma, bugun));
+                Assert.Equal(1, Sil.SunucuCari(con, Firma));
                 Assert.Empty(Liste.SunucuFis(con, Firma, bugun));
                 Assert.Single(Liste.SunucuFis(con, Firma, eski.Date));
                 Assert.Empty(Liste.SunucuFisDetay(con, Firma, eski.Date));

@@ -60,7 +60,7 @@ namespace Tests
             {
                 int k = Ekle.Kullanici(con, 0, "Kassir", "1", true, 0);
                 int diger = Ekle.Kullanici(con, 0, "Yeni", "2", true, 0);
-                Assert.Empty(Yetki.Toparla(con, k));
+                Assert.Equal(15, Yetki.Toparla(con, k).Count);
                 Assert.Equal(15, Liste.Yetki(con, k).Count);
                 Assert.Equal(15, Yetki.Toparla(con, k).Count);
                 Assert.Equal(15, Bilgi.Yetki(con, k).Count);
@@ -101,7 +101,7 @@ namespace Tests
                 Assert.Equal(meyve, Bilgi.KategoriBul(con, "Meyvə").Id);
                 Assert.Null(Bilgi.KategoriBul(con, "Yox"));
 
-                Sil.Kategori(con, meyve);
+                Assert.Equal(1, Sil.Kategori(con, meyve));
                 Assert.Equal(new[] { "İçkilər" }, Liste.KategoriTumu(con, true).Select(x => x.Ad));
             }
         }
@@ -155,6 +155,8 @@ namespace Tests
 
                 Assert.Equal(seker, Sil.Urun(con, seker));
                 Assert.Null(Bilgi.Urun(con, seker));
+                Ekle.Urun(con, new frUrun { Id = cay, Ad = "Qara Çay", Aktif = false, KategoriId = kat, SatisFiyat = 3.25m, Barkod = "2000000000107" });
+                Assert.Empty(Liste.UrunAra(con, "Çay"));
                 Assert.Equal(1, Ekle.UrunAktif(con, cay));
             }
         }
@@ -216,7 +218,7 @@ namespace Tests
                 Assert.Equal(1, Ekle.CariPasif(con, ali));
                 Assert.Single(Liste.Cari(con, 0));
                 Assert.Equal(1, Ekle.CariAktif(con, "Əli Vəli"));
-                Sil.Cari(con, ali);
+                Assert.Equal(1, Sil.Cari(con, ali));
                 Assert.Null(Bilgi.Cari(con, ali));
             }
         }
@@ -261,7 +263,8 @@ namespace Tests
                 Assert.Equal(new[] { uretim }, Liste.Uretim(con, true, true, Bas, Son).Select(f => f.Id));
                 Assert.Equal(new[] { uretim }, Liste.Uretim(con).Select(f => f.Id));
 
-                Sil.FisPasif(con, fis);
+                Assert.Equal(4, Sil.FisPasif(con, fis));
+                Assert.Equal(0, Sil.FisPasif(con, 999));
                 Assert.Empty(Liste.Fis(con, false, Bas, Son));
                 var silinen = Liste.Silinen(con).Single();
                 Assert.Equal(fis, silinen.Id);

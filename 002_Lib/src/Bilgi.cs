@@ -53,6 +53,7 @@ namespace Lib
                 WebResponse stResponse = requestUri.GetResponse();
                 StreamReader t = new StreamReader(stResponse.GetResponseStream(), Encoding.GetEncoding("windows-1254"));
                 string sonuc = t.ReadToEnd();
+                stResponse.Close();
                 string[] sonuc1 = sonuc.Split('&');
                 Global.catalog = sonuc1[0];
                 Global.datasource = sonuc1[1];

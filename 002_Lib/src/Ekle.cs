@@ -538,7 +538,8 @@ namespace Lib
                 }
                 catch (Exception ex)
                 {
-                    string s = ex.ToString();
+                    var db = new LibdbHelper();
+                    Log.Yzdb(db.Sunucu(), ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name, "");
                     return 0;
                 }
 
@@ -573,7 +574,8 @@ namespace Lib
             }
             catch (Exception ex)
             {
-                string s = ex.ToString();
+                var db = new LibdbHelper();
+                Log.Yzdb(db.Sunucu(), ex, MethodBase.GetCurrentMethod().DeclaringType.Name, MethodBase.GetCurrentMethod().Name, "");
                 return 0;
             }
         }

@@ -176,6 +176,7 @@ namespace Lib
                 // One ping with a 1000 ms timeout; a non-success status or any exception counts as
                 // offline.
                 System.Net.NetworkInformation.PingReply reply = p.Send("www.google.com", 1000);
+                p.Dispose();
                 if (reply.Status == System.Net.NetworkInformation.IPStatus.Success)
                 {
                     return true;
@@ -380,6 +381,7 @@ namespace Lib
             var myHttpWebRequest = (HttpWebRequest)WebRequest.Create("http://www.microsoft.com");
             var response = myHttpWebRequest.GetResponse();
             string todaysDates = response.Headers["date"];
+            response.Close();
             // RFC 1123 Date header; AssumeUniversal reads it as UTC and returns local time.
             // Network and parse errors reach the caller.
             return DateTime.ParseExact(todaysDates, "ddd, dd MMM yyyy HH:mm:ss 'GMT'",
@@ -588,21 +590,21 @@ namespace Lib
         {
             try
             {
-                // Int64 drops leading zeros, so the summed digits come from the number without
-                // them, while the kept 12 characters come from BarkodNo as given.
+                // Int64 only rejects text that is not a number; the summed digits come from
+                // BarkodNo as given, so leading zeros keep their places.
                 long ilkdeger = Convert.ToInt64(BarkodNo);
-                string b1 = ilkdeger.ToString().Substring(0, 1);
-                string b3 = ilkdeger.ToString().Substring(2, 1);
-                string b5 = ilkdeger.ToString().Substring(4, 1);
-                string b7 = ilkdeger.ToString().Substring(6, 1);
-                string b9 = ilkdeger.ToString().Substring(8, 1);
-                string b11 = ilkdeger.ToString().Substring(10, 1);
-                string b2 = ilkdeger.ToString().Substring(1, 1);
-                string b4 = ilkdeger.ToString().Substring(3, 1);
-                string b6 = ilkdeger.ToString().Substring(5, 1);
-                string b8 = ilkdeger.ToString().Substring(7, 1);
-                string b10 = ilkdeger.ToString().Substring(9, 1);
-                string b12 = ilkdeger.ToString().Substring(11, 1);
+                string b1 = BarkodNo.Substring(0, 1);
+                string b3 = BarkodNo.Substring(2, 1);
+                string b5 = BarkodNo.Substring(4, 1);
+                string b7 = BarkodNo.Substring(6, 1);
+                string b9 = BarkodNo.Substring(8, 1);
+                string b11 = BarkodNo.Substring(10, 1);
+                string b2 = BarkodNo.Substring(1, 1);
+                string b4 = BarkodNo.Substring(3, 1);
+                string b6 = BarkodNo.Substring(5, 1);
+                string b8 = BarkodNo.Substring(7, 1);
+                string b10 = BarkodNo.Substring(9, 1);
+                string b12 = BarkodNo.Substring(11, 1);
                 int bs1 = Convert.ToInt32(b1);
                 int bs3 = Convert.ToInt32(b3);
                 int bs5 = Convert.ToInt32(b5);

@@ -475,7 +475,8 @@ namespace Lib
 
         /// <summary>
         /// The search word is wrapped in % on both sides and sent as a parameter, so it matches
-        /// anywhere in the name or barcode. An empty word matches every name.
+        /// anywhere in the name or barcode of an active product. An empty word matches every active
+        /// product.
         /// </summary>
         public static List<frUrun> UrunAra(SqlConnection con, string kelime)
         {
@@ -484,7 +485,7 @@ namespace Lib
                 string sql =
                     @"select u.*, isnull((k.Ad),'') as Kategori from frUrun u
                               left join frKategori k on k.Id = u.KategoriId
-                                where u.Ad like @Kelime or u.Barkod like @Kelime and u.Aktif = 1";
+                                where (u.Ad like @Kelime or u.Barkod like @Kelime) and u.Aktif = 1";
                 List<frUrun> liste = con.Query<frUrun>(sql, new { Kelime = "%" + kelime + "%" }).ToList();
                 return liste;
             }

@@ -35,7 +35,8 @@ namespace Lib
         /// Soft delete. The receipt, its lines and its payments are all marked Aktif=0 in one
         /// batch. The receipt row also records the deletion time, plus the machine name, local IP
         /// and active user, in SilinmeAciklama. That text goes in as a parameter, so it can contain
-        /// any characters.
+        /// any characters. Returns the number of rows marked, or 0 when nothing was marked or the
+        /// batch failed.
         /// </summary>
         public static int FisPasif(SqlConnection con, int FisId)
         {
@@ -51,7 +52,7 @@ namespace Lib
                 string SqlQuery = string.Format(@"Update frFis Set Aktif=0 ,SilinmeTarihi={0},SilinmeAciklama=@SilinmeAciklama where Id = {1}
                               Update frFisDetay Set Aktif=0 Where FisId={2}
                               Update frOdeme Set Aktif=0 Where FisId={3}", Format.Trh(DateTime.Now, true), FisId, FisId, FisId);
-                int sonuc = con.Query<int>(SqlQuery, new { SilinmeAciklama = bilgi }).FirstOrDefault();
+                int sonuc = con.Execute(SqlQuery, new { SilinmeAciklama = bilgi });
 
                 return sonuc;
             }
@@ -87,7 +88,7 @@ namespace Lib
             {
                 // Hard delete of the category row. Compare FisPasif, which only deactivates.
                 string SqlQuery = string.Format(@"Delete from frKategori where Id = {0}", KategoriId);
-                int sonuc = con.Query<int>(SqlQuery).FirstOrDefault();
+                int sonuc = con.Execute(SqlQuery);
 
                 return sonuc;
             }
@@ -105,7 +106,7 @@ namespace Lib
                 // Removes every server-side customer row for the firm, with no date limit, unlike
                 // the other Sunucu deletes.
                 string SqlQuery = string.Format(@"Delete from SunucuCari where FirmaId = {0}", FirmaId);
-                int sonuc = con.Query<int>(SqlQuery).FirstOrDefault();
+                int sonuc = con.Execute(SqlQuery);
 
                 return sonuc;
             }
@@ -124,7 +125,7 @@ namespace Lib
                 // date text comes from Format.Trh(..., true), so its output must be a value SQL
                 // Server can compare with the Tarih column.
                 string SqlQuery = string.Format(@"Delete from SunucuUrunSatis where Tarih >= {0} and FirmaId = {1}", Format.Trh(Tarih, true), FirmaId);
-                int sonuc = con.Query<int>(SqlQuery).FirstOrDefault();
+                int sonuc = con.Execute(SqlQuery);
 
                 return sonuc;
             }
@@ -140,7 +141,7 @@ namespace Lib
             try
             {
                 string SqlQuery = string.Format(@"Delete from SunucuFis Where Tarih >= {0} and FirmaId = {1}", Format.Trh(Tarih, true), FirmaId);
-                int sonuc = con.Query<int>(SqlQuery).FirstOrDefault();
+                int sonuc = con.Execute(SqlQuery);
 
                 return sonuc;
             }
@@ -156,7 +157,7 @@ namespace Lib
             try
             {
                 string SqlQuery = string.Format(@"Delete from SunucuFisDetay where Tarih >= {0} and FirmaId = {1}", Format.Trh(Tarih, true), FirmaId);
-                int sonuc = con.Query<int>(SqlQuery).FirstOrDefault();
+                int sonuc = con.Execute(SqlQuery);
 
                 return sonuc;
             }
@@ -172,7 +173,7 @@ namespace Lib
             try
             {
                 string SqlQuery = string.Format(@"Delete from SunucuOdeme where Tarih >= {0} and FirmaId = {1}", Format.Trh(Tarih, true), FirmaId);
-                int sonuc = con.Query<int>(SqlQuery).FirstOrDefault();
+                int sonuc = con.Execute(SqlQuery);
 
                 return sonuc;
             }
@@ -189,7 +190,7 @@ namespace Lib
             {
                 // Hard delete of a single customer by Id.
                 string SqlQuery = string.Format(@"Delete from frCari where Id = {0}", CariId);
-                int sonuc = con.Query<int>(SqlQuery).FirstOrDefault();
+                int sonuc = con.Execute(SqlQuery);
 
                 return sonuc;
             }

@@ -79,7 +79,8 @@ namespace Lib
         /// </summary>
         public static DateTime Simdi(DateTime trh)
         {
-            DateTime dt = new DateTime(trh.Year, trh.Month, trh.Day, DateTime.Now.Hour, DateTime.Now.Minute, DateTime.Now.Second);
+            DateTime simdi = DateTime.Now;
+            DateTime dt = new DateTime(trh.Year, trh.Month, trh.Day, simdi.Hour, simdi.Minute, simdi.Second);
             return dt;
         }
 

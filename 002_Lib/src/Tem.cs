@@ -19,8 +19,8 @@ namespace Lib
         public static decimal TartimTutar { get; set; }
 
         /// <summary>
-        /// Only ports whose names start with "COM" are opened. The result of teraziDinle is not
-        /// checked, so the flags become true even if opening failed.
+        /// Only ports whose names start with "COM" are opened. devam and the result follow
+        /// teraziDinle, so they stay false when opening failed.
         /// </summary>
         public static bool Dinle()
         {
@@ -30,8 +30,8 @@ namespace Lib
                 {
                     bool Deg = teraziDinle();
                     okuyalim = true;
-                    devam = true;
-                    return true;
+                    devam = Deg;
+                    return Deg;
                 }
                 else
                 {

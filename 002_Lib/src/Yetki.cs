@@ -121,8 +121,7 @@ namespace Lib
             try
             {
                 string sorguStr = "select * from frYetki where KullaniciId = @KullaniciId";
-                // This snapshot is taken before any insert, so rows added below never appear in
-                // the returned list.
+                // This snapshot, taken before any insert, only tells which names are missing.
                 List<frYetki> tb = con.Query<frYetki>(sorguStr, new { KullaniciId = kullaniciId }).ToList();
 
                 // One object is reused for every insert, with only Ad changed each time, and Durum
@@ -256,10 +255,8 @@ namespace Lib
                     Ekle.Yetki(con, yetki);
                 }
 
-                // This returns the rows as they were before the inserts. A new user whose rows
-                // were all added here gets an empty list back, although the table now holds
-                // fifteen rows.
-                return tb;
+                // The rows are read again, so the list holds the ones added here too.
+                return con.Query<frYetki>(sorguStr, new { KullaniciId = kullaniciId }).ToList();
             }
             catch (Exception hata)
             {
