@@ -143,9 +143,9 @@ namespace EvtaVel
                 RegistryKey sqlSrv = baseKey.OpenSubKey(@"SOFTWARE\Microsoft\Microsoft SQL Server");
 
                 // InstalledInstances is a multi-string value, so it is read as string[]. If the
-                // Microsoft SQL Server key is absent, sqlSrv is null, this throws, and the method
-                // returns "yok".
-                string[] SqlInsOnQuery = (String[])sqlSrv.GetValue("InstalledInstances");
+                // Microsoft SQL Server key is absent from this view, sqlSrv is null and the default
+                // view is read next.
+                string[] SqlInsOnQuery = (String[])sqlSrv?.GetValue("InstalledInstances");
 
                 if (SqlInsOnQuery != null)
                 {

@@ -50,7 +50,7 @@ namespace EvtaVel
             {
                 Reg.SqlKaydet("SQLServer", cmbSqlSunucu.Text.Trim());
                 Reg.SqlKaydet("SQLUser", txtSqlKullanici.Text.Trim());
-                Reg.SqlKaydet("SQLPass", txtSqlParola.Text.Trim());
+                Reg.SqlKaydet("SQLPass", txtSqlParola.Text);
                 Reg.SqlKaydet("SQLData", cmbSqlVeriTabanı.Text.Trim());
                 // The "SQL" flag is written after the four connection values. Program.Main treats
                 // it as the sign that setup is finished.
@@ -88,6 +88,7 @@ namespace EvtaVel
                 // Any failure to open is reported as one generic error. The exception details are
                 // not shown.
                 conn.Open();
+                conn.Close();
                 MessageBox.Show("Bağlantı BAŞARILI", "Tebrikler!", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
             }
