@@ -72,7 +72,7 @@ namespace Lib
                 Global.datasource = "203.0.113.10\\MSSQLSERVER2014";
                 Global.userId = "DB_USER";
                 Global.pass = "DB_PASSWORD";
-                Log.YazTxt("Sunucu Bilgileri Öğrenilirken Hata : " + ex.Message.ToString());
+                Log.YazTxt("Sunucu Bilgileri Öğrenilirken Hata : " + ex.Message);
                 if (Global.pass != "")
                 {
                     Log.YazTxt("Bilgileri Catch ten Aldım");
@@ -84,9 +84,7 @@ namespace Lib
         {
             try
             {
-                string sadece20 = "";
-
-                sadece20 = plu ? "22000" : "20000";
+                string sadece20 = plu ? "22000" : "20000";
 
                 string cmdMax = string.Format("select max(Barkod) from frUrun Where Barkod Like '{0}%'", sadece20);
 
@@ -124,8 +122,7 @@ namespace Lib
                 {
                     sonuc = "9202612000000";
                 }
-                decimal soncu = Convert.ToDecimal(sonuc);
-                return soncu;
+                return Convert.ToDecimal(sonuc);
             }
             catch (Exception ex)
             {
@@ -249,7 +246,7 @@ namespace Lib
         {
             try
             {
-                string cmd = string.Format("select * from frKullanici where Id = 1");
+                string cmd = "select * from frKullanici where Id = 1";
                 frKullanici sonuc = con.Query<frKullanici>(cmd).FirstOrDefault();
                 return sonuc;
             }

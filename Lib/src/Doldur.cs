@@ -24,8 +24,7 @@ namespace Lib
                             frKullanici.Id = 0;
                             frKullanici.Aktif = true;
                             frKullanici.Ad = "Hamısı";
-                            frKullanici k = frKullanici;
-                            liste.Add(k);
+                            liste.Add(frKullanici);
                             cbb.DisplayMember = "Ad";
                             cbb.ValueMember = "Id";
                             cbb.DataSource = (from u in liste orderby u.Id select u).ToList();
@@ -46,8 +45,7 @@ namespace Lib
                             frCari.Id = 0;
                             frCari.Aktif = true;
                             frCari.Ad = "Hamısı";
-                            frKullanici k = frCari;
-                            liste.Add(k);
+                            liste.Add(frCari);
 
                             cbb.DisplayMember = "Ad";
                             cbb.ValueMember = "Id";
@@ -68,13 +66,13 @@ namespace Lib
                         }
                     case DoldurTipi.Vt:
                         {
-                            List<frVt> uruns =
+                            List<frVt> liste =
                    con.Query<frVt>(
                        "SELECT * FROM sys.databases").ToList();
 
                             cbb.DisplayMember = "name";
                             cbb.ValueMember = "database_id";
-                            cbb.DataSource = uruns;
+                            cbb.DataSource = liste;
 
                             break;
                         }

@@ -21,7 +21,7 @@ namespace Lib
                                       ,[KullaniciId] = {1}
                                       ,[Durum] = {2}
                                      WHERE Id = {3}", "@Ad", t.KullaniciId, Format.Bit(t.Durum), t.Id);
-                    int r = con.Execute(sql, new { t.Ad });
+                    con.Execute(sql, new { t.Ad });
                     return t.Id;
                 }
                 else
@@ -113,7 +113,7 @@ namespace Lib
                                       ,[PrimYuzde] = {2}
                                       ,[Parola] = {3}
                                      WHERE Id = {4}", "@Ad", Format.Bit(Aktif), PrimYuzde, "@Parola", Id);
-                    int r = con.Execute(sql, new { Ad, Parola });
+                    con.Execute(sql, new { Ad, Parola });
                     return Id;
                 }
                 else
@@ -186,7 +186,7 @@ namespace Lib
                                       ,[Tip] = {1}
                                       ,[Telefon] = {2}
                                      WHERE Id = {3}", "@Ad", Tip, "@Telefon", Id);
-                    int r = con.Execute(sql, new { Ad, Telefon });
+                    con.Execute(sql, new { Ad, Telefon });
                     return Id;
                 }
                 else

@@ -98,9 +98,8 @@ namespace Lib
                 decimal sayi = Convert.ToDecimal(rakam);
                 return sayi;
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                string msj = e.ToString();
                 return 0;
             }
         }
@@ -132,9 +131,8 @@ namespace Lib
                 int sayi = Convert.ToInt32(rakam);
                 return sayi;
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                string msj = e.ToString();
                 return 0;
             }
         }
@@ -260,7 +258,7 @@ namespace Lib
                 // Four escaped backslashes put two between yol and the file name; the timestamp
                 // makes names unique to the second.
                 string dosya = string.Format("{0}\\\\{1}_{2}.bak", yol, con.Database, DateTime.Now.ToString("yyyy-MM-dd_HH-mm-ss"));
-                int sonuc = con.Execute(sorgu, new { vt = con.Database, dosya = dosya });
+                con.Execute(sorgu, new { vt = con.Database, dosya = dosya });
                 return "Yedek alındı";
             }
             catch (Exception ex)
@@ -275,7 +273,7 @@ namespace Lib
                 }
                 else
                 {
-                    return "Bir hata oluştu : " + ex.Message.ToString();
+                    return "Bir hata oluştu : " + ex.Message;
                 }
             }
         }
@@ -341,9 +339,7 @@ namespace Lib
         {
             try
             {
-                String pcAdı = "";
-                pcAdı = System.Net.Dns.GetHostName();
-                return pcAdı;
+                return System.Net.Dns.GetHostName();
 
             }
             catch (Exception e)
@@ -626,11 +622,9 @@ namespace Lib
                 // result is 1234567890128. A sum that is already a multiple of 10 gives 0.
                 int YuvarlakSayi = 10 * ((SayisalDeger + 9) / 10);
                 int SayiFarki = YuvarlakSayi - SayisalDeger;
-                string deger4 = System.Convert.ToString(BarkodNo);
                 // Digits past the twelfth are dropped, so an existing check digit is replaced.
-                string s2 = deger4.Substring(0, 12);
-                string _wtf = s2 + System.Convert.ToString(SayiFarki);
-                return _wtf;
+                string s2 = BarkodNo.Substring(0, 12);
+                return s2 + System.Convert.ToString(SayiFarki);
             }
             catch (Exception e)
             {

@@ -144,11 +144,7 @@ namespace Lib
         {
             try
             {
-                aktif = true;
-                string sql =
-                    string.Format(
-                        "select * from frKategori"
-                        );
+                string sql = "select * from frKategori";
                 List<frKategori> liste = con.Query<frKategori>(sql).ToList();
                 return liste;
             }

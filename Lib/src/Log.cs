@@ -22,7 +22,7 @@ namespace Lib
             }
             catch (Exception excpt)
             {
-                Console.WriteLine(excpt.Message.ToString());
+                Console.WriteLine(excpt.Message);
                 return false;
             }
         }
@@ -38,7 +38,7 @@ namespace Lib
             }
             catch (Exception excpt)
             {
-                Console.WriteLine(excpt.Message.ToString());
+                Console.WriteLine(excpt.Message);
                 return false;
             }
         }

@@ -46,7 +46,7 @@ namespace Lib
             }
             catch (Exception ex)
             {
-                Log.YazTxt("Tarih StringToTarih - " + ex.Message.ToString());
+                Log.YazTxt("Tarih StringToTarih - " + ex.Message);
                 return new DateTime(1992, 8, 7);
             }
         }
@@ -109,7 +109,7 @@ namespace Lib
             }
             catch (Exception ex)
             {
-                Console.WriteLine(ex.Message.ToString());
+                Console.WriteLine(ex.Message);
                 return "NetYok";
             }
 

@@ -40,7 +40,7 @@ namespace Lib
             }
             catch (Exception ex)
             {
-                Log.YazTxt("Dinle - " + ex.Message.ToString());
+                Log.YazTxt("Dinle - " + ex.Message);
                 devam = false;
                 return false;
             }
@@ -170,7 +170,7 @@ namespace Lib
             }
             catch (Exception ex)
             {
-                Log.YazTxt("Dinledim - " + ex.Message.ToString());
+                Log.YazTxt("Dinledim - " + ex.Message);
                 okuyalim = true;
                 devam = true;
                 return false;
@@ -195,7 +195,7 @@ namespace Lib
                     }
                     catch (Exception hata)
                     {
-                        Log.YazTxt("DataReceivedHandler - " + hata.Message.ToString());
+                        Log.YazTxt("DataReceivedHandler - " + hata.Message);
                         return;
                     }
                 }
@@ -244,7 +244,7 @@ namespace Lib
             }
             catch (Exception ex)
             {
-                Log.YazTxt("teraziDinle - " + ex.Message.ToString());
+                Log.YazTxt("teraziDinle - " + ex.Message);
                 teraziKapat();
                 devam = false;
                 return false;

@@ -144,8 +144,8 @@ namespace Lib
                 }
 
                 //Satış Sənəd Sil
-                var FisletmeSil = tb.Where(u => u.Ad == "Satış Sənəd Sil").FirstOrDefault();
-                if (FisletmeSil == null)
+                var FisSil = tb.Where(u => u.Ad == "Satış Sənəd Sil").FirstOrDefault();
+                if (FisSil == null)
                 {
                     yetki.Ad = "Satış Sənəd Sil";
                     Ekle.Yetki(con, yetki);
