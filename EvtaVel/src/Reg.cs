@@ -28,7 +28,7 @@ namespace EvtaVel
             }
             catch (Exception ex)
             {
-                Lib.Log.YazTxt("Reg OkuAyar - " + ex.Message.ToString());
+                Lib.Log.YazTxt("Reg OkuAyar - " + ex.Message);
                 return false;
             }
         }
@@ -122,7 +122,7 @@ namespace EvtaVel
             }
             catch (Exception ex)
             {
-                Lib.Log.YazTxt("Reg OkuSQL - " + ex.Message.ToString());
+                Lib.Log.YazTxt("Reg OkuSQL - " + ex.Message);
                 Registry.CurrentUser.CreateSubKey("Software").CreateSubKey("VelroZo").CreateSubKey("SQL").SetValue(anahtar, "");
                 return "";
             }
@@ -179,7 +179,7 @@ namespace EvtaVel
             }
             catch (Exception ex)
             {
-                Lib.Log.YazTxt("Reg SqlVarmi - " + ex.Message.ToString());
+                Lib.Log.YazTxt("Reg SqlVarmi - " + ex.Message);
                 return "yok"; // SQL BULUNAMADI
             }
         }
@@ -212,7 +212,7 @@ namespace EvtaVel
             }
             catch (Exception ex)
             {
-                Lib.Log.YazTxt("Reg OkuYazici - " + ex.Message.ToString());
+                Lib.Log.YazTxt("Reg OkuYazici - " + ex.Message);
                 KaydetYazici(anahtar, "");
                 return "";
             }
@@ -227,7 +227,7 @@ namespace EvtaVel
             }
             catch (Exception ex)
             {
-                Lib.Log.YazTxt("Reg OkuDizayn - " + ex.Message.ToString());
+                Lib.Log.YazTxt("Reg OkuDizayn - " + ex.Message);
                 KaydetDizayn(anahtar, "");
                 return "";
             }
@@ -242,7 +242,7 @@ namespace EvtaVel
             }
             catch (Exception ex)
             {
-                Lib.Log.YazTxt("Reg Oku - " + ex.Message.ToString());
+                Lib.Log.YazTxt("Reg Oku - " + ex.Message);
                 Kaydet(anahtar,"");
                 return "";
             }
@@ -261,7 +261,7 @@ namespace EvtaVel
             }
             catch (Exception ex)
             {
-                Lib.Log.YazTxt("Reg Oku - " + ex.Message.ToString());
+                Lib.Log.YazTxt("Reg Oku - " + ex.Message);
                 Kaydet("AktifFiyatId", "1");
                 return "1";
             }
@@ -280,7 +280,7 @@ namespace EvtaVel
             }
             catch (Exception ex)
             {
-                Lib.Log.YazTxt("Reg Oku - " + ex.Message.ToString());
+                Lib.Log.YazTxt("Reg Oku - " + ex.Message);
                 Kaydet(anahtar,"1");
                 return 10;
             }
@@ -295,7 +295,7 @@ namespace EvtaVel
             }
             catch (Exception ex)
             {
-                Lib.Log.YazTxt("Reg SqlKaydet - " + ex.Message.ToString());
+                Lib.Log.YazTxt("Reg SqlKaydet - " + ex.Message);
                 return false;
             }
         }
@@ -311,7 +311,7 @@ namespace EvtaVel
             }
             catch (Exception ex)
             {
-                Lib.Log.YazTxt("Reg KlasorKaydet - " + ex.Message.ToString());
+                Lib.Log.YazTxt("Reg KlasorKaydet - " + ex.Message);
                 return false;
             }
         }
@@ -362,10 +362,9 @@ namespace EvtaVel
         {
             try
             {
-                int sunucuGun = 0;
                 // A non-numeric stored value makes the conversion throw, which resets the value to
                 // 2. A missing value converts to 0.
-                sunucuGun = Convert.ToInt32(Oku("SunucuGun"));
+                int sunucuGun = Convert.ToInt32(Oku("SunucuGun"));
 
                 return sunucuGun;
             }
